@@ -513,9 +513,9 @@ namespace SafeGuard.Server.Bratelio.ClientUtilities
 
                                     if (minute > -1)
                                     {
-                                        // With a lowest recorded minute of 12, minute 13 and later
-                                        // give true, and 12 and earlier give false.
-                                        is_on_or_after = date.Minute > minute;
+                                        // With a lowest recorded minute of 12, minute 12 and later
+                                        // give true, and 11 and earlier give false.
+                                        is_on_or_after = date.Minute >= minute;
                                     }
                                 }
                                 else
