@@ -354,9 +354,9 @@ namespace SafeGuard.Server.Bratelio.ClientUtilities
             // the result is false.
             if (to_date.Date == from_date.Date && to_date >= from_date)
             {
-                // Counts whole hours between the ends, truncated: 10:00 to 12:00 gives 2, and the
-                // loop checks 10:00, 11:00 and 12:00.
-                int hours = (int)to_date.Subtract(from_date).TotalHours;
+                // Counts the hours of the day from one end to the other: 10:30 to 12:10 gives 2,
+                // and the loop checks 10:30, 11:30 and 12:30.
+                int hours = to_date.Hour - from_date.Hour;
                 for (int i = 0; i <= hours; i++)
                 {
                     has = HourHasImages(from_date.AddHours(i), camera);
@@ -384,9 +384,9 @@ namespace SafeGuard.Server.Bratelio.ClientUtilities
 
             if (to_date.Date == from_date.Date && to_date >= from_date)
             {
-                // Counts whole minutes, truncated: 10:05 to 10:08 gives 3, and the loop checks
-                // minutes 5 through 8 inclusive.
-                int minutes = (int)to_date.Subtract(from_date).TotalMinutes;
+                // Counts the minutes of the day from one end to the other: 10:05:30 to 10:08:10
+                // gives 3, and the loop checks minutes 5 through 8 inclusive.
+                int minutes = (int)to_date.TimeOfDay.TotalMinutes - (int)from_date.TimeOfDay.TotalMinutes;
 
                 for (int i = 0; i <= minutes; i++)
                 {
