@@ -157,8 +157,8 @@ namespace SafeGuard.Server.Bratelio.ClientUtilities
         {
             int day = date.Day - 1;
             // camera is not clipped, so it must be below GetMaximumCameras(); hour entries past 24
-            // are ignored.
-            _days[day].Enabled = _IsAnyTrue(hours);
+            // are ignored. One camera's hours can enable the day but not hide other cameras' hours.
+            _days[day].Enabled = (_days[day].Enabled == true || _IsAnyTrue(hours));
 
             int length = hours.GetUpperBound(0) + 1;
             if (length > 24)
@@ -175,7 +175,7 @@ namespace SafeGuard.Server.Bratelio.ClientUtilities
         {
             int day = date.Day - 1;
             int hour = date.Hour;
-            _days[day].Enabled = _IsAnyTrue(minute);
+            _days[day].Enabled = (_days[day].Enabled == true || _IsAnyTrue(minute));
             // The hour is marked enabled and cached whatever the minute flags hold.
             _days[day].Hours[hour, camera].Enabled = true;
             // Array assignment stores the caller's array itself, so later changes the caller makes

@@ -77,6 +77,9 @@ namespace SafeGuard.Server.Bratelio.ClientUtilities.Tests
             Assert.False(table.HourHasImages(_day_5.AddHours(11)));
             Assert.True(table.AreHoursCached(_day_5, 0));
             Assert.False(table.AreHoursCached(_day_5.AddDays(1), 0));
+
+            table.Add(_day_5, new bool[24], 0);
+            Assert.True(table.HourHasImages(_day_5.AddHours(10), 1));
         }
 
         //---------------------------------------------------------------------
@@ -95,6 +98,9 @@ namespace SafeGuard.Server.Bratelio.ClientUtilities.Tests
             Assert.True(table.AreMinutesCached(hour_10, 0));
             Assert.False(table.AreMinutesCached(hour_10, 1));
             Assert.False(table.AreMinutesCached(hour_10.AddHours(1), 0));
+
+            table.Add(hour_10, 1, new bool[60]);
+            Assert.True(table.MinuteHasImages(hour_10.AddMinutes(40), 0));
         }
 
         //---------------------------------------------------------------------
