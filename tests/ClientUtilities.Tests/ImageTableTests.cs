@@ -1,5 +1,5 @@
 /*
- * One test for each ImageTable job in ../shared/jobs.md, then the rules those jobs rest on.
+ * One test for each use of ImageTable, then the rules those uses rest on.
  */
 namespace SafeGuard.Server.Bratelio.ClientUtilities.Tests
 {
@@ -24,7 +24,7 @@ namespace SafeGuard.Server.Bratelio.ClientUtilities.Tests
             return flags;
         }
 
-        #region -=- Jobs -=-
+        #region -=- Uses -=-
 
         //---------------------------------------------------------------------
         [Fact]
@@ -147,7 +147,7 @@ namespace SafeGuard.Server.Bratelio.ClientUtilities.Tests
             Assert.True(table.IsOnOrAfterOldestTimeWithRecording(hour_10.AddMinutes(13), 0));
         }
 
-        #endregion // Jobs
+        #endregion // Uses
 
         #region -=- Rules -=-
 

@@ -1,5 +1,5 @@
 /*
- * One test for each MonthTable job in ../shared/jobs.md, then the rules those jobs rest on.
+ * One test for each use of MonthTable, then the rules those uses rest on.
  */
 namespace SafeGuard.Server.Bratelio.ClientUtilities.Tests
 {
@@ -23,7 +23,7 @@ namespace SafeGuard.Server.Bratelio.ClientUtilities.Tests
             return table;
         }
 
-        #region -=- Jobs -=-
+        #region -=- Uses -=-
 
         //---------------------------------------------------------------------
         [Fact]
@@ -85,7 +85,7 @@ namespace SafeGuard.Server.Bratelio.ClientUtilities.Tests
             Assert.True(months.AreHoursCached(day_5));
         }
 
-        #endregion // Jobs
+        #endregion // Uses
 
         #region -=- Rules -=-
 
