@@ -310,24 +310,16 @@ namespace SafeGuard.Server.Bratelio.ClientUtilities
         // You don't get into the array itself, you just see if it exists
         public bool DayHasImages(DateTime date)
         {
-            bool has = false;
-
             // Builds the full day list and indexes it, so the result is the day's Enabled flag
             // alone.
-            has = GetDays()[date.Day - 1];
-
-            return has;
+            return GetDays()[date.Day - 1];
         }
 
         //---------------------------------------------------------------------
         public bool HourHasImages(DateTime date, int camera)
         {
-            bool has = false;
-
             // Goes through GetHours, so a disabled day yields false for every hour.
-            has = GetHours(date, camera)[date.Hour];
-
-            return has;
+            return GetHours(date, camera)[date.Hour];
         }
 
         //---------------------------------------------------------------------
@@ -370,12 +362,8 @@ namespace SafeGuard.Server.Bratelio.ClientUtilities
         //---------------------------------------------------------------------
         public bool MinuteHasImages(DateTime date, int camera)
         {
-            bool has = false;
-
             // GetMinutes hides the minutes of a disabled day or hour, so those minutes read false.
-            has = GetMinutes(date, camera)[date.Minute];
-
-            return has;
+            return GetMinutes(date, camera)[date.Minute];
         }
         //---------------------------------------------------------------------
         public bool MinuteHasImages(DateTime from_date, DateTime to_date, int camera)
