@@ -418,8 +418,6 @@ namespace SafeGuard.Server.Bratelio.ClientUtilities
         //---------------------------------------------------------------------
         public bool[] FromString(string delimited_string, string delimiter, string true_text, string false_text)
         {
-            bool[] days = new bool[0];
-
             string[] delimiters = new string[1];
             delimiters[0] = delimiter;
 
@@ -427,17 +425,17 @@ namespace SafeGuard.Server.Bratelio.ClientUtilities
             // middle one false.
             string[] s = delimited_string.Split(delimiters, StringSplitOptions.None);
 
-            days = new bool[s.Length];
-            for (int i = 0; i < days.Length; i++)
+            bool[] flags = new bool[s.Length];
+            for (int i = 0; i < flags.Length; i++)
             {
-                days[i] = false;
+                flags[i] = false;
                 // Any token other than true_text becomes false, so false_text is never compared
                 // and unknown tokens read as false.
                 if (s[i] == true_text)
-                    days[i] = true;
+                    flags[i] = true;
             }
 
-            return days;
+            return flags;
         }
 
         //---------------------------------------------------------------------
